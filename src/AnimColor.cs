@@ -1,0 +1,1 @@
+public enum AnimColor { Black, White }

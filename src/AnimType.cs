@@ -1,0 +1,1 @@
+public enum AnimType { Panda, Tiger, Elephant, Monkey, Rhino }

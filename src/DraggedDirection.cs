@@ -1,0 +1,1 @@
+public enum DraggedDirection { Up, Down, Left, Right }

@@ -1,0 +1,1 @@
+public enum SelectedLanguage { NOTSELECTED, ENGLISH, SPANISH, CHINESE, KOREAN }

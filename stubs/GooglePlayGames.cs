@@ -1,0 +1,202 @@
+// Stand-in for the Google Play Games plug-in and the engine's Social API that it plugs into: a
+// sign-in, achievements and saved games kept in memory for the run. Sign-in answers signed in
+// unless the environment variable PLAY_GAMES_SIGNED_OUT is set. Not the real service.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ISocialPlatform
+    {
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+        void ShowAchievementsUI();
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) =>
+            Active.ReportProgress(achievementID, progress, callback);
+        public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+
+    public class Achievement
+    {
+        public string Id;
+        public bool IsUnlocked;
+    }
+
+    public class PlayGamesClientConfiguration
+    {
+        public bool SavedGamesEnabled { get; private set; }
+
+        public class Builder
+        {
+            readonly PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
+
+            public Builder EnableSavedGames()
+            {
+                config.SavedGamesEnabled = true;
+                return this;
+            }
+
+            public PlayGamesClientConfiguration Build() => config;
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SavedGameRequestStatus { Success, AuthenticationError, BadInputError, InternalError }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+
+    public interface ISavedGameMetadata
+    {
+        string Filename { get; }
+        string Description { get; }
+    }
+
+    public class SavedGameMetadataUpdate
+    {
+        public string UpdatedDescription { get; private set; }
+
+        public class Builder
+        {
+            readonly SavedGameMetadataUpdate update = new SavedGameMetadataUpdate();
+
+            public Builder WithUpdatedDescription(string description)
+            {
+                update.UpdatedDescription = description;
+                return this;
+            }
+
+            public SavedGameMetadataUpdate Build() => update;
+        }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+    }
+}
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : ISocialPlatform, ISavedGameClient
+    {
+        class Snapshot : ISavedGameMetadata
+        {
+            public string Filename { get; set; }
+            public string Description { get; set; }
+            public byte[] Data = new byte[0];
+        }
+
+        static PlayGamesPlatform instance;
+        PlayGamesClientConfiguration configuration;
+        bool authenticated;
+        readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
+        readonly Dictionary<string, Snapshot> snapshots = new Dictionary<string, Snapshot>();
+
+        public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
+
+        /// <summary>Starts the run signed out, with no achievements and no saved games.</summary>
+        internal static void ResetService()
+        {
+            instance = null;
+            UnityEngine.Social.Active = null;
+        }
+
+        public static void InitializeInstance(PlayGamesClientConfiguration config) => Instance.configuration = config;
+
+        public static PlayGamesPlatform Activate()
+        {
+            UnityEngine.Social.Active = Instance;
+            return Instance;
+        }
+
+        public ISavedGameClient SavedGame => configuration != null && configuration.SavedGamesEnabled ? this : null;
+
+        public void Authenticate(Action<bool> callback)
+        {
+            authenticated = Environment.GetEnvironmentVariable("PLAY_GAMES_SIGNED_OUT") == null;
+            callback(authenticated);
+        }
+
+        public bool IsAuthenticated() => authenticated;
+
+        public Achievement GetAchievement(string id)
+        {
+            if (!achievements.TryGetValue(id, out var achievement))
+            {
+                achievements[id] = achievement = new Achievement { Id = id };
+            }
+            return achievement;
+        }
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            if (!authenticated)
+            {
+                callback(false);
+                return;
+            }
+            Achievement achievement = GetAchievement(achievementID);
+            if (progress >= 100 && !achievement.IsUnlocked)
+            {
+                achievement.IsUnlocked = true;
+                UnityEngine.Engine.Print("achievement: " + achievementID);
+            }
+            callback(true);
+        }
+
+        public void ShowAchievementsUI() => UnityEngine.Engine.Print("achievements shown");
+
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            if (!authenticated)
+            {
+                callback(SavedGameRequestStatus.AuthenticationError, null);
+                return;
+            }
+            if (!snapshots.TryGetValue(filename, out var snapshot))
+            {
+                snapshots[filename] = snapshot = new Snapshot { Filename = filename };
+            }
+            callback(SavedGameRequestStatus.Success, snapshot);
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            var snapshot = (Snapshot)metadata;
+            snapshot.Data = updatedBinaryData;
+            snapshot.Description = updateForMetadata.UpdatedDescription;
+            UnityEngine.Engine.Print("cloud save written: " + Encoding.ASCII.GetString(updatedBinaryData));
+            callback(SavedGameRequestStatus.Success, snapshot);
+        }
+
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+        {
+            var snapshot = (Snapshot)metadata;
+            UnityEngine.Engine.Print("cloud save read: " + Encoding.ASCII.GetString(snapshot.Data));
+            completedCallback(SavedGameRequestStatus.Success, snapshot.Data);
+        }
+    }
+}
