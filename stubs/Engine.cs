@@ -35,6 +35,7 @@ namespace UnityEngine
         static readonly List<(float At, Animator Animator, string Method)> AnimationEvents = new List<(float, Animator, string)>();
         static HashSet<(Collider, Collider)> Contacts = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> Methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly List<Action> Callbacks = new List<Action>();
         static bool building, prefabMode;
         static int pendingLoad = -1;
         static AsyncOperation pendingAsync;
@@ -59,7 +60,7 @@ namespace UnityEngine
                 g.destroyed = true;
                 g.components.ForEach(c => c.destroyed = true);
             }
-            foreach (var list in new IList[] { Scenes, LiveObjects, Roots, PrefabRoots, Built, Coroutines, PendingStarts, DestroyQueue, AnimationEvents, Lines })
+            foreach (var list in new IList[] { Callbacks, Scenes, LiveObjects, Roots, PrefabRoots, Built, Coroutines, PendingStarts, DestroyQueue, AnimationEvents, Lines })
             {
                 list.Clear();
             }
@@ -101,6 +102,11 @@ namespace UnityEngine
             FrameCount++;
             Now += DeltaTime;
             StepPhysics();
+            foreach (var callback in Callbacks.ToList())
+            {
+                Callbacks.Remove(callback);
+                Guard(callback);
+            }
             RunStarts();
             if (hostAction != null)
             {
@@ -275,6 +281,9 @@ namespace UnityEngine
                 }
             }
         }
+
+        /// <summary>Runs a service's answer on the next frame, as plug-ins answer on the main thread.</summary>
+        internal static void Later(Action callback) => Callbacks.Add(callback);
 
         internal static void AddRoot(Transform t) => RootsOf(t).Add(t);
         internal static List<Transform> RootsOf(Transform t) => t.go.isPrefab ? PrefabRoots : Roots;

@@ -98,6 +98,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 namespace GooglePlayGames
 {
+    /// <summary>Answers arrive on the next frame, as the plug-in's do.</summary>
     public class PlayGamesPlatform : ISocialPlatform, ISavedGameClient
     {
         class Snapshot : ISavedGameMetadata
@@ -135,7 +136,8 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool> callback)
         {
             authenticated = Environment.GetEnvironmentVariable("PLAY_GAMES_SIGNED_OUT") == null;
-            callback(authenticated);
+            bool answer = authenticated;
+            UnityEngine.Engine.Later(() => callback(answer));
         }
 
         public bool IsAuthenticated() => authenticated;
@@ -153,7 +155,7 @@ namespace GooglePlayGames
         {
             if (!authenticated)
             {
-                callback(false);
+                UnityEngine.Engine.Later(() => callback(false));
                 return;
             }
             Achievement achievement = GetAchievement(achievementID);
@@ -162,7 +164,7 @@ namespace GooglePlayGames
                 achievement.IsUnlocked = true;
                 UnityEngine.Engine.Print("achievement: " + achievementID);
             }
-            callback(true);
+            UnityEngine.Engine.Later(() => callback(true));
         }
 
         public void ShowAchievementsUI() => UnityEngine.Engine.Print("achievements shown");
@@ -172,14 +174,14 @@ namespace GooglePlayGames
         {
             if (!authenticated)
             {
-                callback(SavedGameRequestStatus.AuthenticationError, null);
+                UnityEngine.Engine.Later(() => callback(SavedGameRequestStatus.AuthenticationError, null));
                 return;
             }
             if (!snapshots.TryGetValue(filename, out var snapshot))
             {
                 snapshots[filename] = snapshot = new Snapshot { Filename = filename };
             }
-            callback(SavedGameRequestStatus.Success, snapshot);
+            UnityEngine.Engine.Later(() => callback(SavedGameRequestStatus.Success, snapshot));
         }
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
@@ -189,14 +191,15 @@ namespace GooglePlayGames
             snapshot.Data = updatedBinaryData;
             snapshot.Description = updateForMetadata.UpdatedDescription;
             UnityEngine.Engine.Print("cloud save written: " + Encoding.ASCII.GetString(updatedBinaryData));
-            callback(SavedGameRequestStatus.Success, snapshot);
+            UnityEngine.Engine.Later(() => callback(SavedGameRequestStatus.Success, snapshot));
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
             var snapshot = (Snapshot)metadata;
             UnityEngine.Engine.Print("cloud save read: " + Encoding.ASCII.GetString(snapshot.Data));
-            completedCallback(SavedGameRequestStatus.Success, snapshot.Data);
+            byte[] data = snapshot.Data;
+            UnityEngine.Engine.Later(() => completedCallback(SavedGameRequestStatus.Success, data));
         }
     }
 }

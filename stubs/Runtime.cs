@@ -261,6 +261,15 @@ namespace UnityEngine
             return this;
         }
 
+        internal (float Length, string[] Events) Entry = (0, new string[0]);
+
+        /// <summary>The clip the animator plays each time it is enabled.</summary>
+        public RuntimeAnimatorController OnEnter(float length, params string[] events)
+        {
+            Entry = (length, events);
+            return this;
+        }
+
         public RuntimeAnimatorController Trigger(string trigger, float length = 0, params string[] events)
         {
             Clips[trigger] = (length, events);
@@ -268,7 +277,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animator : Behaviour
+    public class Animator : MonoBehaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         [NonSerialized] Dictionary<string, object> values;
@@ -296,6 +305,14 @@ namespace UnityEngine
                 {
                     Engine.AnimationEvent(this, clip.Length, method);
                 }
+            }
+        }
+
+        void OnEnable()
+        {
+            foreach (string method in runtimeAnimatorController ? runtimeAnimatorController.Entry.Events : new string[0])
+            {
+                Engine.AnimationEvent(this, runtimeAnimatorController.Entry.Length, method);
             }
         }
 
