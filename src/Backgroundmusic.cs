@@ -214,7 +214,7 @@ public class Backgroundmusic : MonoBehaviour
                 return true;
             }
         }
-         return false;
+         return MusicButton;
     }
 
     public bool GetSfxButton() {
@@ -228,7 +228,7 @@ public class Backgroundmusic : MonoBehaviour
                 return true;
             }
         }
-         return false;
+         return SfxButton;
     }
 
     public void CheckIfSfxHasBeenMuted()

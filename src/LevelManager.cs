@@ -1396,7 +1396,7 @@ public class LevelManager : MonoBehaviour
                 PlayerPrefs.SetInt("Perfect" + LevelIndex, 1);
             }
 
-            if (!PlayGames.IsUnlocked("YOUR_DIVINE_ACHIEVEMENT_ID"))
+            if (!PlayGames.IsUnlocked("ACHIEVEMENT_ID_DIVINE_MATCHER"))
             {
                 bool divine = true;
                 for (int i = 1; i < (TotalNumberOfLvls + 1); i++)

@@ -102,21 +102,24 @@ public class LocalizationManager : MonoBehaviour
                 }
 
             }
-            //LANGUAGE SET IS ZERO USE DEFAULT ENGLISH
-            switch (PlayerPrefs.GetInt("LanguageSet"))
+            //OTHERWISE THE LANGUAGE SET BY THE PLAYER, LANGUAGE SET IS ZERO USE DEFAULT ENGLISH
+            else
             {
-                case 0:
-                    LoadLocalizedText("localizedText_en.json");
-                    break;
-                case 1:
-                    LoadLocalizedText("localizedText_es.json");
-                    break;
-                case 2:
-                    LoadLocalizedText("localizedText_cn.json");
-                    break;
-                case 3:
-                    LoadLocalizedText("localizedText_ko.json");
-                    break;
+                switch (PlayerPrefs.GetInt("LanguageSet"))
+                {
+                    case 0:
+                        LoadLocalizedText("localizedText_en.json");
+                        break;
+                    case 1:
+                        LoadLocalizedText("localizedText_es.json");
+                        break;
+                    case 2:
+                        LoadLocalizedText("localizedText_cn.json");
+                        break;
+                    case 3:
+                        LoadLocalizedText("localizedText_ko.json");
+                        break;
+                }
             }
         }
         myLocalizedText = new List<LocalizedText>();

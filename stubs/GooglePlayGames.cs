@@ -142,14 +142,17 @@ namespace GooglePlayGames
 
         public bool IsAuthenticated() => authenticated;
 
-        public Achievement GetAchievement(string id)
+        /// <summary>The achievements the game's service knows, as its console lists them.</summary>
+        public static void DefineAchievements(params string[] ids)
         {
-            if (!achievements.TryGetValue(id, out var achievement))
+            foreach (string id in ids)
             {
-                achievements[id] = achievement = new Achievement { Id = id };
+                Instance.achievements[id] = new Achievement { Id = id };
             }
-            return achievement;
         }
+
+        /// <summary>Null for an id the service doesn't know.</summary>
+        public Achievement GetAchievement(string id) => achievements.TryGetValue(id, out var achievement) ? achievement : null;
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
@@ -159,6 +162,11 @@ namespace GooglePlayGames
                 return;
             }
             Achievement achievement = GetAchievement(achievementID);
+            if (achievement == null)
+            {
+                UnityEngine.Engine.Later(() => callback(false));
+                return;
+            }
             if (progress >= 100 && !achievement.IsUnlocked)
             {
                 achievement.IsUnlocked = true;
