@@ -350,7 +350,7 @@ namespace UnityEngine
             {
                 return;
             }
-            var objects = Hierarchy(g.transform).Select(t => t.go).Where(o => o.active).ToList();
+            var objects = Hierarchy(g.transform).Select(t => t.go).Where(o => o == g || o.active).ToList();
             foreach (var b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (b.awoken && b.enabled)

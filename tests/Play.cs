@@ -10,9 +10,12 @@ using Xunit;
 /// <summary>Starts the example's scenes on the stand-in engine and plays them as a player would.</summary>
 static class Play
 {
-    public static void Boot(params (string Key, int Value)[] prefs)
+    public static void Boot(params (string Key, int Value)[] prefs) => Boot("en-US", prefs);
+
+    /// <summary>Boots with the system's UI culture, which Application.systemLanguage follows.</summary>
+    public static void Boot(string culture, params (string Key, int Value)[] prefs)
     {
-        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Engine.Out = TextWriter.Null;
         Engine.Reset();
         foreach (var (key, value) in prefs)
@@ -24,10 +27,14 @@ static class Play
         Engine.Wait(1);
     }
 
-    /// <summary>Opens the level selection and clicks a level, then waits for the fade.</summary>
+    /// <summary>Opens the level selection, turns to the level's set and clicks the level, then waits for the fade.</summary>
     public static void OpenLevel(int level)
     {
         Engine.Click("Play Button");
+        for (int set = 1; set <= (level - 1) / 8; set++)
+        {
+            Engine.Click($"Set {set} Next");
+        }
         Engine.Click("Level " + level);
         Engine.Wait(2);
     }
