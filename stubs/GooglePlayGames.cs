@@ -30,7 +30,7 @@ namespace UnityEngine
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 
     public class Achievement
     {
@@ -59,14 +59,10 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success, AuthenticationError, BadInputError, InternalError }
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+    public enum SavedGameRequestStatus { Success, AuthenticationError }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-    public interface ISavedGameMetadata
-    {
-        string Filename { get; }
-        string Description { get; }
-    }
+    public interface ISavedGameMetadata { }
 
     public class SavedGameMetadataUpdate
     {
@@ -103,8 +99,7 @@ namespace GooglePlayGames
     {
         class Snapshot : ISavedGameMetadata
         {
-            public string Filename { get; set; }
-            public string Description { get; set; }
+            public string Description;
             public byte[] Data = new byte[0];
         }
 
@@ -187,7 +182,7 @@ namespace GooglePlayGames
             }
             if (!snapshots.TryGetValue(filename, out var snapshot))
             {
-                snapshots[filename] = snapshot = new Snapshot { Filename = filename };
+                snapshots[filename] = snapshot = new Snapshot();
             }
             UnityEngine.Engine.Later(() => callback(SavedGameRequestStatus.Success, snapshot));
         }

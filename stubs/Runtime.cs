@@ -29,7 +29,7 @@ namespace UnityEngine
         public static float deltaTime => Engine.DeltaTime;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -79,7 +79,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     /// <summary>The languages the game tells apart; the engine numbers Chinese 47.</summary>
     public enum SystemLanguage { Unknown, English, Spanish, Korean, Chinese = 47 }
@@ -151,7 +151,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     /// <summary>An axis-aligned box of the given size around the object's position.</summary>
@@ -281,7 +280,6 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         [NonSerialized] Dictionary<string, object> values;
-        public string LastTrigger { get; private set; }
 
         Dictionary<string, object> Values => values ??= new Dictionary<string, object>();
 
@@ -297,7 +295,6 @@ namespace UnityEngine
             {
                 return;
             }
-            LastTrigger = name;
             Engine.Print($"trigger: {this.name} {name}");
             if (runtimeAnimatorController.Clips.TryGetValue(name, out var clip))
             {
@@ -320,7 +317,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Values[name] = value;
         public bool GetBool(string name) => Values.TryGetValue(name, out var v) && (bool)v;
         public void SetInteger(string name, int value) => Values[name] = value;
-        public int GetInteger(string name) => Values.TryGetValue(name, out var v) ? (int)v : 0;
     }
 }
 
