@@ -19,7 +19,7 @@ namespace UnityEngine
         public static TextWriter Out = Console.Out;
         public static readonly List<string> Lines = new List<string>();
         public const float DeltaTime = 0.02f;
-        public static int FrameCount { get; private set; }
+        static int FrameCount;
         public static float Now { get; private set; }
         public static bool QuitRequested { get; internal set; }
         internal static bool PointerOverUI;
@@ -184,7 +184,7 @@ namespace UnityEngine
             Frame(() =>
             {
                 var button = target.GetComponent<Button>();
-                if (button && button.isActiveAndEnabled && button.interactable && Reachable(target, button.targetGraphic))
+                if (button && button.isActiveAndEnabled && button.interactable && Reachable(button.targetGraphic))
                 {
                     button.onClick.Invoke();
                 }
@@ -212,7 +212,7 @@ namespace UnityEngine
             }
             Frame(() =>
             {
-                if (!target.activeInHierarchy || !Reachable(target, target.GetComponent<Graphic>()))
+                if (!target.activeInHierarchy || !Reachable(target.GetComponent<Graphic>()))
                 {
                     return;
                 }
@@ -238,7 +238,7 @@ namespace UnityEngine
             Input.Press(new Vector3(-10000, -10000, 0));
         }
 
-        static bool Reachable(GameObject target, Graphic graphic) => graphic == null || graphic.raycastTarget;
+        static bool Reachable(Graphic graphic) => graphic == null || graphic.raycastTarget;
 
         /// <summary>Runs an editor [ContextMenu] item of an object, active or not.</summary>
         public static bool Menu(string name, string item)
