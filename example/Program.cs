@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -33,7 +34,7 @@ public static class Program
         }
     }
 
-    static void Run(string line)
+    public static void Run(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
@@ -45,10 +46,10 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Engine.Wait(float.Parse(rest));
+                Engine.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "tap":
-                Engine.Tap(float.Parse(words[1]), float.Parse(words[2]));
+                Engine.Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                 break;
             case "click":
                 found = Engine.Click(rest);

@@ -1848,7 +1848,7 @@ public class LevelManager : MonoBehaviour
     /// <param name="focus">Gets focus state.</param>
     private void OnApplicationFocus(bool focus)
     {
-        if (!GameHasNotStarted && !Lost && !Won && !focus && LevelIndex > 1)
+        if (!GameHasNotStarted && !Lost && !Won && !Paused && !focus && LevelIndex > 1)
         {
             Options.onClick.Invoke();
         }

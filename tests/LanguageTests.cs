@@ -1,6 +1,7 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LanguageTests
@@ -56,5 +57,12 @@ public class LanguageTests
 
         Assert.Equal("Jugar", Play.Find<TextMeshProUGUI>("Play Label").text);
         Assert.True(GameObject.Find("Spanish Selected"));
+        // Typed numbers and clip lengths read the same on a Spanish system.
+        Engine.Click("Play Button");
+        Engine.Click("Level 1");
+        Program.Run("wait 0.25");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Program.Run("wait 1.75");
+        Assert.Equal("1", SceneManager.GetActiveScene().name);
     }
 }

@@ -125,7 +125,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J6_CagedMismatchLosesWithDustAndGameOverThenRestartReloadsFresh()
+    public void J6_MismatchesLoseWithDustAndGameOverThenRestartReloadsFresh()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(4);
@@ -155,6 +155,28 @@ public class LevelTests
         Assert.Null(GameObject.Find("Game Over"));
         Assert.Null(GameObject.Find("Battle Dust"));
         Assert.NotNull(GameObject.Find("Start"));
+
+        // Level 6: with no tap the bounced monkeys meet the rhinos in one colour.
+        Play.Boot(("Reached", 7));
+        Play.OpenLevel(6);
+        var lm = LevelManager.Instance;
+        Engine.Click("Start");
+        Engine.Wait(3);
+        var failed = new[] { Agent("Monkey Agent 1"), Agent("Rhino Agent 3") };
+        Assert.True(lm.Lost);
+        Assert.Equal(2, lm.FailureAgents.Count);
+        Assert.All(failed, a => Assert.Equal(RigidbodyConstraints.FreezePosition, a.GetComponent<Rigidbody>().constraints));
+        Assert.Equal((lm.FailureAgents[0] + lm.FailureAgents[1]) / 2 + Vector3.up, lm.BattleDust.transform.position);
+
+        Engine.Click("Restart");
+        Engine.Wait(1);
+        TapOn(Agent("Monkey Agent 1"));
+        Engine.Click("Start");
+        Engine.Wait(8);
+        Assert.True(lm.Won);
+        Engine.Click("Restart");
+        Engine.Wait(1);
+        Assert.Null(GameObject.Find("Next Level"));
     }
 
     [Fact]
@@ -169,6 +191,9 @@ public class LevelTests
         Engine.Press("Speed Up");
         Assert.All(agents, a => Assert.Equal(6.25f, a.Speed, 3));
         Assert.Equal(1.25f, music.pitch);
+        string show = Play.Show();
+        Assert.Contains("pitch 1.25", show);
+        Assert.Contains("moving speed 6.25", show);
         Engine.Release("Speed Up");
         Assert.All(agents, a => Assert.Equal(2.5f, a.Speed, 3));
         Assert.Equal(1f, music.pitch);
@@ -189,17 +214,22 @@ public class LevelTests
         Assert.Equal(new[] { lm.Black, lm.White }, Materials(panda));
         Assert.Equal(new[] { lm.FadedWhite, lm.FadedBlack }, Materials(tiger));
         Assert.Equal(lm.TargetColorForPathPreview, picture.color);
+        string show = Play.Show();
+        Assert.Contains("Panda Agent 1 Panda Black (-4, 0, 0) stopped speed 2.5 Black/White path", show);
+        Assert.Contains("Tiger Agent 3 Tiger White (-4, 0, 3) stopped speed 2.5 FadedWhite/FadedBlack\n", show.ReplaceLineEndings("\n"));
 
         Engine.Release("Panda Preview");
         Assert.False(panda.AgentLine.IsPathActive());
         Assert.Equal(new[] { lm.White, lm.Black }, Materials(tiger));
         Assert.Equal(lm.DefaultColorForPictures, picture.color);
 
-        lm.PathPreviewAnimalButtons.ButtonManager.interactable = false;
+        Engine.Click("Start");
+        Engine.Wait(0.5f);
         Engine.Press("Panda Preview");
         Assert.False(panda.AgentLine.IsPathActive());
         Assert.Equal(new[] { lm.White, lm.Black }, Materials(tiger));
-        Assert.Equal(lm.DefaultColorForPictures, picture.color);
+        Engine.Release("Panda Preview");
+        Assert.Null(GameObject.Find("Start"));
     }
 
     [Fact]
@@ -233,12 +263,17 @@ public class LevelTests
         Assert.True(lm.Paused);
         Assert.False(tiger.enabled);
         Assert.NotNull(GameObject.Find("Settings Menu"));
+        Engine.Focus(true);
+        Engine.Focus(false);
+        Assert.True(lm.Paused);
+        Assert.False(tiger.enabled);
 
         // Stands for level 2 having been won earlier in this session.
         PlayerPrefs.SetInt("Level2", 1);
         Engine.Click("Level Main Menu");
         Engine.Wait(2);
         Assert.Equal("MainMenu", Scene);
+        Assert.Null(GameObject.Find("Settings Menu"));
         Engine.Click("Play Button");
         Assert.True(Play.Find<Image>("Level 2 Star 1").enabled);
         Assert.False(Play.Find<Image>("Level 2 Star 2").enabled);
@@ -340,7 +375,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void CollisionsBounceDifferentColoursMatchSameTypesAndFailOtherTypes()
+    public void CollisionsBounceDifferentColoursAndMatchSameTypes()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(5);
@@ -357,19 +392,6 @@ public class LevelTests
         Assert.False(panda1);
         Assert.False(panda2);
         Assert.False(LevelManager.Instance.Lost);
-
-        Engine.Click("Restart");
-        Engine.Wait(1);
-        (panda1, panda2) = (Agent("Panda Agent 1"), Agent("Panda Agent 2"));
-        panda2.AnimalType = AnimType.Elephant;
-        Engine.Click("Start");
-        Engine.Wait(1.5f);
-        var lm = LevelManager.Instance;
-        Assert.True(lm.Lost);
-        Assert.Equal(2, lm.FailureAgents.Count);
-        Assert.All(new[] { panda1, panda2 }, p => Assert.Equal(RigidbodyConstraints.FreezePosition, p.GetComponent<Rigidbody>().constraints));
-        Assert.True(panda1 && panda2);
-        Assert.Equal(new Vector3(0, 1, 0), lm.BattleDust.transform.position);
     }
 
     [Fact]

@@ -34,6 +34,14 @@ public class MenuTests
         Assert.False(Selection.NextButtons[0].NextButton.interactable);
         Engine.Click("Play Button");
         Assert.True(GameObject.Find("Level Selection"));
+
+        // Paging shows each set in its own design.
+        Play.Boot(Enumerable.Range(9, 8).Select(n => ("Perfect" + n, 1)).Append(("Reached", 17)).Append(("HasCheckedPerfectSet", 1)).ToArray());
+        Engine.Click("Play Button");
+        Engine.Click("Set 1 Next");
+        Assert.True(Selection.UltimateMonkey.activeInHierarchy && GameObject.Find("Set 2"));
+        Engine.Click("Set 2 Back");
+        Assert.True(Selection.Monkey.activeInHierarchy && !Selection.UltimateMonkey.activeSelf);
     }
 
     [Fact]
@@ -72,6 +80,16 @@ public class MenuTests
         Engine.Click("Settings Button");
         Assert.Same(music.MusicNonMuteSprite, Play.Find<Image>("Music").sprite);
         Assert.Same(music.SfxNonMuteSprite, Play.Find<Image>("Sounds").sprite);
+
+        // The level's settings, opened before, show a change made in the menu.
+        Engine.Click("Music");
+        Engine.Click("Settings Back");
+        Play.OpenLevel(2);
+        Engine.Click("Options");
+        Assert.Same(music.MusicMuteSprite, Play.Find<Image>("Level Music").sprite);
+        string show = Play.Show();
+        Assert.Contains("music -80 sfx 0", show);
+        Assert.Contains("Level Music MusicMuteSprite | Level Sounds SfxNonMuteSprite", show);
     }
 
     [Fact]

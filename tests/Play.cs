@@ -12,10 +12,10 @@ static class Play
 {
     public static void Boot(params (string Key, int Value)[] prefs) => Boot("en-US", prefs);
 
-    /// <summary>Boots with the system's UI culture, which Application.systemLanguage follows.</summary>
+    /// <summary>Boots with the system's culture, which Application.systemLanguage follows.</summary>
     public static void Boot(string culture, params (string Key, int Value)[] prefs)
     {
-        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Engine.Out = TextWriter.Null;
         Engine.Reset();
         foreach (var (key, value) in prefs)
@@ -37,6 +37,17 @@ static class Play
         }
         Engine.Click("Level " + level);
         Engine.Wait(2);
+    }
+
+    /// <summary>What the host's show command prints.</summary>
+    public static string Show()
+    {
+        var screen = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(screen);
+        Program.Run("show");
+        System.Console.SetOut(console);
+        return screen.ToString();
     }
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
