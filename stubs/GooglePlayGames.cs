@@ -1,8 +1,11 @@
 // Stand-in for the Google Play Games plug-in and the engine's Social API that it plugs into: a
-// sign-in, achievements and saved games kept in memory for the run. Sign-in answers signed in
+// sign-in, achievements kept in memory for the run, and saved games kept in the file named by the
+// environment variable PLAY_GAMES_CLOUD_FILE (in memory without it). Sign-in answers signed in
 // unless the environment variable PLAY_GAMES_SIGNED_OUT is set. Not the real service.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -111,6 +114,20 @@ namespace GooglePlayGames
 
         public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
 
+        static string CloudFile => Environment.GetEnvironmentVariable("PLAY_GAMES_CLOUD_FILE");
+
+        /// <summary>Reads the saved games a run before wrote: one "NAME DATA" line each.</summary>
+        PlayGamesPlatform()
+        {
+            if (CloudFile != null && File.Exists(CloudFile))
+            {
+                foreach (string[] line in File.ReadAllLines(CloudFile).Select(l => l.Split(' ', 2)).Where(l => l.Length == 2))
+                {
+                    snapshots[line[0]] = new Snapshot { Data = Encoding.ASCII.GetBytes(line[1]) };
+                }
+            }
+        }
+
         /// <summary>Starts the run signed out, with no achievements and no saved games.</summary>
         internal static void ResetService()
         {
@@ -194,6 +211,10 @@ namespace GooglePlayGames
             snapshot.Data = updatedBinaryData;
             snapshot.Description = updateForMetadata.UpdatedDescription;
             UnityEngine.Engine.Print("cloud save written: " + Encoding.ASCII.GetString(updatedBinaryData));
+            if (CloudFile != null)
+            {
+                File.WriteAllLines(CloudFile, snapshots.Select(s => s.Key + " " + Encoding.ASCII.GetString(s.Value.Data)));
+            }
             UnityEngine.Engine.Later(() => callback(SavedGameRequestStatus.Success, snapshot));
         }
 

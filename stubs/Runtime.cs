@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -100,7 +99,8 @@ namespace UnityEngine
             _ => SystemLanguage.Unknown,
         };
 
-        public static NetworkReachability internetReachability => NetworkInterface.GetIsNetworkAvailable()
+        /// <summary>Reachable unless the environment variable NETWORK_OFFLINE is set.</summary>
+        public static NetworkReachability internetReachability => Environment.GetEnvironmentVariable("NETWORK_OFFLINE") == null
             ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 
         public static void OpenURL(string url) => Engine.Print("url: " + url);
@@ -274,6 +274,15 @@ namespace UnityEngine
             Clips[trigger] = (length, events);
             return Param(trigger, AnimatorControllerParameterType.Trigger);
         }
+
+        internal readonly List<(string Trigger, string Child, bool Active)> Switches = new List<(string, string, bool)>();
+
+        /// <summary>The trigger's clip switches the named object under the animator on or off as it starts.</summary>
+        public RuntimeAnimatorController Switch(string trigger, string child, bool active)
+        {
+            Switches.Add((trigger, child, active));
+            return this;
+        }
     }
 
     public class Animator : MonoBehaviour
@@ -296,6 +305,10 @@ namespace UnityEngine
                 return;
             }
             Engine.Print($"trigger: {this.name} {name}");
+            foreach (var (_, child, active) in runtimeAnimatorController.Switches.Where(s => s.Trigger == name))
+            {
+                gameObject.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == child)?.gameObject.SetActive(active);
+            }
             if (runtimeAnimatorController.Clips.TryGetValue(name, out var clip))
             {
                 foreach (string method in clip.Events)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -124,8 +125,25 @@ public class MenuTests
         Assert.Contains("sound: MusicManager MainMenuSong", Play.Since(mark));
     }
 
+    /// <summary>Runs with the cloud save in a fresh file, as the README's PLAY_GAMES_CLOUD_FILE.</summary>
+    static void WithCloudFile(Action run)
+    {
+        string cloud = Path.Combine(Path.GetTempPath(), "cloud-save-test.txt");
+        File.Delete(cloud);
+        Environment.SetEnvironmentVariable("PLAY_GAMES_CLOUD_FILE", cloud);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAY_GAMES_CLOUD_FILE", null);
+            File.Delete(cloud);
+        }
+    }
+
     [Fact]
-    public void J15_SignInButtonsAchievementsAndCloudSaveFollowPlayGames()
+    public void J15_SignInButtonsAchievementsAndCloudSaveFollowPlayGames() => WithCloudFile(() =>
     {
         Environment.SetEnvironmentVariable("PLAY_GAMES_SIGNED_OUT", "1");
         try
@@ -152,17 +170,15 @@ public class MenuTests
         string save = Engine.Lines.Last().Substring("log: ".Length);
         Assert.Contains("cloud save written: " + save, Engine.Lines);
 
-        PlayerPrefs.SetInt("Reached", 0);
-        Engine.Click("Main Menu");
-        Engine.Wait(3);
-        Assert.False(Selection.Levels[2].LevelButton.interactable);
-        // A signed-in player has no Sign In button: show it as after a sign-out.
-        MainMenuManager.Instance.SignIn.SetActive(true);
-        Engine.Click("Sign In");
-        Engine.Wait(0.1f);
-        Assert.Equal(2, PlayerPrefs.GetInt("Reached"));
+        // The next run, with no local progress, signs in and reads the cloud save back.
+        Play.Boot();
+        Assert.Equal((2, 1), (PlayerPrefs.GetInt("Reached"), PlayerPrefs.GetInt("Perfect2")));
         Assert.True(Selection.Levels[2].LevelButton.interactable);
-    }
+        // More local progress refuses it.
+        Play.Boot(("Reached", 5));
+        Assert.Contains("cloud save read: " + save, Engine.Lines);
+        Assert.Equal((5, 0), (PlayerPrefs.GetInt("Reached"), PlayerPrefs.GetInt("Perfect2")));
+    });
 
     [Fact]
     public void J18_ExitButtonsInTheMenuAndALevelQuit()
@@ -245,32 +261,17 @@ public class MenuTests
     }
 
     [Fact]
-    public void CloudSaveRoundTripsEveryFieldAndIsReadOnlyWhenItsReachedIsAtLeastTheLocalOne()
+    public void CloudSaveRoundTripsEveryFieldWhenItsReachedEqualsTheLocalOne() => WithCloudFile(() =>
     {
         Play.Boot(("Reached", 2), ("TutorialHasBeenCompleted", 1), ("Completed", 1), ("FirstTimeRater", 1), ("Perfect1", 1), ("Level1", 3), ("Level2", 2));
         Engine.Menu("LevelManager", "The Thing");
         Engine.Frame();
         Assert.Equal("cloud save written: 2|1|1|0|0|1|1|3|0|2|", Engine.Lines.Last());
         var saved = PlayerPrefs.All.ToArray();
-        var signIn = MainMenuManager.Instance.SignIn;
 
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("Reached", 2);
-        PlayerPrefs.SetInt("HasCheckedPerfectSet", 1);
-        signIn.SetActive(true);
-        Engine.Click("Sign In");
-        Engine.Wait(0.1f);
+        Play.Boot(("Reached", 2), ("HasCheckedPerfectSet", 1));
         Assert.All(saved, p => Assert.Equal(p.Value, PlayerPrefs.GetInt(p.Key)));
-
-        PlayerPrefs.SetInt("Reached", 3);
-        PlayerPrefs.SetInt("Level1", 1);
-        int mark = Play.Mark;
-        signIn.SetActive(true);
-        Engine.Click("Sign In");
-        Engine.Wait(0.1f);
-        Assert.Contains("cloud save read: 2|1|1|0|0|1|1|3|0|2|", Play.Since(mark));
-        Assert.Equal((3, 1), (PlayerPrefs.GetInt("Reached"), PlayerPrefs.GetInt("Level1")));
-    }
+    });
 
     [Fact]
     public void DeactivateCanvasSetTriggerIgnoresNamesItsControllerLacksAndADisabledAnimator()

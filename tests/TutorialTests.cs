@@ -173,11 +173,12 @@ public class TutorialTests
         int transition = lines.IndexOf("trigger: Main Menu LvlTransition");
         Assert.InRange(transition, 0, lines.IndexOf("achievement: ACHIEVEMENT_ID_OCTO_MATCH") - 1);
         var selection = MainMenuManager.Instance.LvlSelectionM;
-        Assert.True(selection.SetOnePerfect && selection.UltimateMonkey.activeSelf);
+        Assert.True(selection.SetOnePerfect && selection.UltimateMonkey.activeInHierarchy && Shown("Set 1"));
         Assert.Equal(0, PlayerPrefs.GetInt("HasCheckedPerfectSet"));
         Ground(1);
         Assert.Equal(1, PlayerPrefs.GetInt("HasCheckedPerfectSet"));
         Assert.Null(Cur);
+        Assert.True(Shown("Level Selection") && Shown("Level 1"));
     }
 
     [Fact]
@@ -245,6 +246,22 @@ public class TutorialTests
             Win();
             Assert.DoesNotContain("trigger: Rater Panel RaterGoDown", Play.Since(mark));
             Assert.True(Shown("Next Level"));
+        }
+
+        // Offline, the prompt waits for a later win.
+        Environment.SetEnvironmentVariable("NETWORK_OFFLINE", "1");
+        try
+        {
+            Play.Boot(("Reached", 8), ("TutorialHasBeenCompleted", 1));
+            Play.OpenLevel(8);
+            Engine.Click("Start");
+            Engine.Wait(8);
+            Assert.False(Shown("Rater Panel"));
+            Assert.Equal(0, PlayerPrefs.GetInt("FirstTimeRater"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("NETWORK_OFFLINE", null);
         }
     }
 
