@@ -128,7 +128,7 @@ namespace GooglePlayGames
             }
         }
 
-        /// <summary>Starts the run signed out, with no achievements and no saved games.</summary>
+        /// <summary>Starts the run signed out, with no achievements, and with only the saved games of the cloud file.</summary>
         internal static void ResetService()
         {
             instance = null;

@@ -130,32 +130,19 @@ public class MenuTests
     {
         string cloud = Path.Combine(Path.GetTempPath(), "cloud-save-test.txt");
         File.Delete(cloud);
-        Environment.SetEnvironmentVariable("PLAY_GAMES_CLOUD_FILE", cloud);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PLAY_GAMES_CLOUD_FILE", null);
-            File.Delete(cloud);
-        }
+        Play.With("PLAY_GAMES_CLOUD_FILE", cloud, run);
+        File.Delete(cloud);
     }
 
     [Fact]
     public void J15_SignInButtonsAchievementsAndCloudSaveFollowPlayGames() => WithCloudFile(() =>
     {
-        Environment.SetEnvironmentVariable("PLAY_GAMES_SIGNED_OUT", "1");
-        try
+        Play.With("PLAY_GAMES_SIGNED_OUT", "1", () =>
         {
             Play.Boot(("Reached", 1));
             Assert.True(GameObject.Find("Sign In"));
             Assert.False(GameObject.Find("Achievements"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PLAY_GAMES_SIGNED_OUT", null);
-        }
+        });
         Engine.Click("Sign In");
         Engine.Wait(0.1f);
         Assert.False(GameObject.Find("Sign In"));

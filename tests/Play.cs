@@ -39,6 +39,20 @@ static class Play
         Engine.Wait(2);
     }
 
+    /// <summary>Runs with an environment variable set, as the README's settings are.</summary>
+    public static void With(string variable, string value, System.Action run)
+    {
+        System.Environment.SetEnvironmentVariable(variable, value);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable(variable, null);
+        }
+    }
+
     /// <summary>What the host's show command prints.</summary>
     public static string Show()
     {

@@ -249,8 +249,7 @@ public class TutorialTests
         }
 
         // Offline, the prompt waits for a later win.
-        Environment.SetEnvironmentVariable("NETWORK_OFFLINE", "1");
-        try
+        Play.With("NETWORK_OFFLINE", "1", () =>
         {
             Play.Boot(("Reached", 8), ("TutorialHasBeenCompleted", 1));
             Play.OpenLevel(8);
@@ -258,11 +257,7 @@ public class TutorialTests
             Engine.Wait(8);
             Assert.False(Shown("Rater Panel"));
             Assert.Equal(0, PlayerPrefs.GetInt("FirstTimeRater"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("NETWORK_OFFLINE", null);
-        }
+        });
     }
 
     [Fact]
