@@ -278,7 +278,7 @@ public class LevelManager : MonoBehaviour
                         }
 
                     }
-                    if (!Paused && (!Won || !Lost))
+                    if (!Paused && (!Won && !Lost))
                     {
                         if (Hit.collider.GetComponent<Playanimation>())
                         {

@@ -298,8 +298,8 @@ public class LevelSelectionManager : MonoBehaviour
         //Move the Level number back to its default position
         LevelNumbers[Index].anchoredPosition = new Vector2(0, 145);
         //All the back buttons and things that have been changed from the script are moved back if level index is either back to the required position
-        if (Index != 4 && Index != 0)
-            BackButtons[Index].BackButtonTransform.anchoredPosition = new Vector2(-692.5f, -120);
+        if (Index != 0)
+            BackButtons[Index - 1].BackButtonTransform.anchoredPosition = new Vector2(-692.5f, -120);
         //Back for the top and bottom toys to their old place
         TopSections[Index].anchoredPosition = new Vector2(-380, -25);
         BottomSections[Index].anchoredPosition = new Vector2(-380, -225);            

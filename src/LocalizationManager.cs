@@ -93,7 +93,9 @@ public class LocalizationManager : MonoBehaviour
                     case SystemLanguage.Korean:
                         LoadLocalizedText("localizedText_ko.json");
                         break;
-                    case (SystemLanguage)47:
+                    case SystemLanguage.Chinese:
+                    case SystemLanguage.ChineseSimplified:
+                    case SystemLanguage.ChineseTraditional:
                         LoadLocalizedText("localizedText_cn.json");
                         break;
                     default:
@@ -150,6 +152,7 @@ public class LocalizationManager : MonoBehaviour
     {
         if (!ButtonManager)
             ButtonManager = LanguageButtonsManager.Instance;
+        isReady = false;
         localizedText = new Dictionary<string, string>();
         string filePath = Path.Combine(Application.streamingAssetsPath + "/", fileName);
         string dataAsJson;
@@ -158,6 +161,7 @@ public class LocalizationManager : MonoBehaviour
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             dataAsJson = www.downloadHandler.text;
+            www.Dispose();
         }
         else
         {

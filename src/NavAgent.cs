@@ -75,7 +75,7 @@ public class NavAgent : MonoBehaviour
 			AIDestinations = GetComponent<AIDestinationsPoints> (); //Applies the Destinations values that are assigned to the transform
 		}
 
-        if(myRenderers == null) 
+        if(myRenderers == null || myRenderers.Length == 0) 
 		{
 			myRenderers = GetComponentsInChildren<MeshRenderer>(); //gets all MeshRenderers from children of this object
 		}
@@ -428,9 +428,9 @@ public class NavAgent : MonoBehaviour
 
 		if (myLevelManager) {
 			myLevelManager.RunCheck(this);	
-		}
 
-		SpawnParticle (myLevelManager.SuccessParticles);
+			SpawnParticle (myLevelManager.SuccessParticles);
+		}
     }
 
 	public void Failure()

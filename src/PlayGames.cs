@@ -300,7 +300,7 @@ public class PlayGames : MonoBehaviour
 
     void SaveRead(SavedGameRequestStatus status, byte[] data)
     {
-        if (status == SavedGameRequestStatus.Success)
+        if (status == SavedGameRequestStatus.Success && data.Length > 0)
         {
             string save = Encoding.ASCII.GetString(data);
             LoadSaveString(save);

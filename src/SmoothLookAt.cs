@@ -10,12 +10,8 @@ public class SmoothLookAt : MonoBehaviour
 
     private void LateUpdate()
     {
-        Vector3 targetDirection = Target.position - transform.position;
-
-        targetDirection.y = 0;
+        Vector3 targetDirection = Target.position - transform.position; //Height kept, so it turns on the X-Axis as well, as LookAt did
 
         transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(targetDirection), Time.deltaTime * Speed);
-
-        transform.LookAt(Target); //For Rotation on Z-Axis as well. Also works on X-Axis as well 
     }
 }

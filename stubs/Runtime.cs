@@ -80,8 +80,8 @@ namespace UnityEngine
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-    /// <summary>The languages the game tells apart; the engine numbers Chinese 47.</summary>
-    public enum SystemLanguage { Unknown, English, Spanish, Korean, Chinese = 47 }
+    /// <summary>The languages the game tells apart, with the engine's numbers.</summary>
+    public enum SystemLanguage { Chinese = 6, English = 10, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
     {
@@ -95,7 +95,8 @@ namespace UnityEngine
             "en" => SystemLanguage.English,
             "es" => SystemLanguage.Spanish,
             "ko" => SystemLanguage.Korean,
-            "zh" => SystemLanguage.Chinese,
+            "zh" => CultureInfo.CurrentUICulture.Name is "zh-TW" or "zh-HK" or "zh-MO" or "zh-Hant"
+                ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified,
             _ => SystemLanguage.Unknown,
         };
 
@@ -393,6 +394,9 @@ namespace UnityEngine.Networking
                 : new System.Net.Http.HttpClient().GetStringAsync(uri).Result;
             return new AsyncOperation { isDone = true, progress = 1 };
         }
+
+        /// <summary>Nothing to release: the text is read at once.</summary>
+        public void Dispose() { }
     }
 }
 

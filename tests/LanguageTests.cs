@@ -64,5 +64,8 @@ public class LanguageTests
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Program.Run("wait 1.75");
         Assert.Equal("1", SceneManager.GetActiveScene().name);
+
+        Play.Boot("zh-CN");
+        Assert.Equal("开始游戏", Play.Find<TextMeshProUGUI>("Play Label").text);
     }
 }

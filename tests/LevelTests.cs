@@ -334,6 +334,11 @@ public class LevelTests
         Engine.Wait(1);
         var watcher = GameObject.Find("Watcher").transform;
         Assert.True(Vector3.Dot(watcher.forward, (left.transform.position - watcher.position).normalized) > 0.999f);
+        // It turns at most Speed degrees a second.
+        var side = new Vector3(1, 0, 0);
+        watcher.rotation = Quaternion.LookRotation(side);
+        Engine.Frame();
+        Assert.True(Vector3.Dot(watcher.forward, side) > 0.99f);
         var icon = Play.Find<RectTransform>("Click Icon 1");
         Assert.Equal(60, ((Vector3)icon.anchoredPosition).magnitude, 2);
         Assert.True(icon.anchoredPosition.y > 1);
@@ -372,6 +377,17 @@ public class LevelTests
         panda.ApplyEffect();
         Assert.Equal(AnimColor.Black, panda.AnimalColor);
         Assert.Equal(new[] { lm.Black, lm.White }, Materials(panda));
+
+        // An array left unassigned in the inspector is empty: Awake collects the child renderers.
+        var unassigned = new GameObject("Unassigned Agent");
+        unassigned.SetActive(false);
+        unassigned.AddComponent<NavAgent>().myRenderers = new MeshRenderer[0];
+        foreach (var part in new[] { "Body", "Colour", "Icon" })
+        {
+            new GameObject(part, part == "Icon" ? typeof(SpriteRenderer) : typeof(MeshRenderer)).transform.SetParent(unassigned.transform);
+        }
+        unassigned.SetActive(true);
+        Assert.Equal(new[] { lm.Black, lm.White }, Materials(unassigned.GetComponent<NavAgent>()));
     }
 
     [Fact]
