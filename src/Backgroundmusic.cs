@@ -219,9 +219,9 @@ public class Backgroundmusic : MonoBehaviour
 
     public bool GetSfxButton() {
         if (!SfxButton) {
-            GameObject MusicButtonObj = GameObject.FindGameObjectWithTag("SfxButton");
-            if (MusicButtonObj) {
-                SfxButton = MusicButtonObj.GetComponent<Button>();
+            GameObject SfxButtonObj = GameObject.FindGameObjectWithTag("SfxButton");
+            if (SfxButtonObj) {
+                SfxButton = SfxButtonObj.GetComponent<Button>();
                 if (SfxButton) {
                     SfxButtonImage = (Image)SfxButton.targetGraphic;
                 }
@@ -235,16 +235,16 @@ public class Backgroundmusic : MonoBehaviour
     {
         if (!GetSfxButton()) return;
 
-        float MusicMixerFloat = 5;
-        if (MainMixer.GetFloat("SfxVolume", out MusicMixerFloat)) { // make sure it gets the float and the position of the sfx button is in the scene
+        float SfxMixerFloat = 5;
+        if (MainMixer.GetFloat("SfxVolume", out SfxMixerFloat)) { // make sure it gets the float and the position of the sfx button is in the scene
 
-            if (MusicMixerFloat == -80) {
+            if (SfxMixerFloat == -80) {
                 if (SfxButton.spriteState.highlightedSprite != SfxMute.highlightedSprite) {
                     SetSfxMutedSprites();
                 }
             }
 
-            if (MusicMixerFloat == 0) {
+            if (SfxMixerFloat == 0) {
                 if (SfxButton.spriteState.highlightedSprite != SfxNonMute.highlightedSprite) {
                     SetSfxNotMutedSprites();
                 }

@@ -16,11 +16,11 @@ public class BounceOffTutorial : Tutorial
     {
         if (!OtherAgent)
         {
-            GameObject tmp = GameObject.Find("Panda Agent T2");
+            GameObject OtherAgentObject = GameObject.Find("Panda Agent T2");
 
-            if (tmp)
+            if (OtherAgentObject)
             {
-                OtherAgent = tmp.GetComponent<NavAgent>();
+                OtherAgent = OtherAgentObject.GetComponent<NavAgent>();
             }
         }
 

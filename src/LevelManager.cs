@@ -567,10 +567,10 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// Loads the Async Progress while changing the fade of the screen.
     /// </summary>
-    /// <param name="SceneIndex">The index</param>
-    public IEnumerator LoadAsyncrhonously(string SceneIndex)
+    /// <param name="SceneName">The scene name</param>
+    public IEnumerator LoadAsyncrhonously(string SceneName)
     {
-        Operation = SceneManager.LoadSceneAsync(SceneIndex);
+        Operation = SceneManager.LoadSceneAsync(SceneName);
 
         if (Music)
         {

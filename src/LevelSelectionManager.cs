@@ -112,11 +112,11 @@ public class LevelSelectionManager : MonoBehaviour
                 Levels[x].LevelButton.interactable = true;
                 Levels[x].TextTransform.anchoredPosition = new Vector3(0, TextPositionUnlocked, 0);
                 //If the level has been reached, enable the button so the player can select it & get the stars set to the level and turn those on.
-                float a = PlayerPrefs.GetInt("Level" + Levels[x].LevelIndex);
+                float LevelStars = PlayerPrefs.GetInt("Level" + Levels[x].LevelIndex);
                 //Get the level index plus the amount of stars obtained (could be 3 being the most, so we cap it at 3)
                 //Also store StarsObtained so we can calculate how many stars the player has already earned... this will help with the shop, which will
                 //use this variable to set how many stars are autocompleted on specific level
-                StarsObtained += a;
+                StarsObtained += LevelStars;
                 //Check if the level has been beaten with perfect solution
                 Levels[x].IsPerfect = PlayerPrefs.GetInt("Perfect" + Levels[x].LevelIndex) == 1 ? true : false;
                 //If the player has beaten the level
@@ -143,7 +143,7 @@ public class LevelSelectionManager : MonoBehaviour
                 {
                     if (!Levels[x].IsPerfect)
                     {
-                        for (int y = 0; y < a; y++)
+                        for (int y = 0; y < LevelStars; y++)
                         {
                             Levels[x].Stars[y].enabled = true;
                         }

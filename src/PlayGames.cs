@@ -15,7 +15,7 @@ public class PlayGames : MonoBehaviour
     const string SAVE_NAME = "MatchMakerUserSave";
     bool isSaving;
     bool isCloudDataLoaded;
-    GameObject SingInButton, AchievementsButton;
+    GameObject SignInButton, AchievementsButton;
     #endregion
 
     #region Initial Activation Methods
@@ -59,9 +59,9 @@ public class PlayGames : MonoBehaviour
     public void AssignButtons()
     {
         // Needs MainMenuManager.Instance to exist when called.
-        if (!SingInButton)
+        if (!SignInButton)
         {
-            SingInButton = MainMenuManager.Instance.SignIn;
+            SignInButton = MainMenuManager.Instance.SignIn;
         }
 
         if (!AchievementsButton)
@@ -75,17 +75,17 @@ public class PlayGames : MonoBehaviour
 
         // Does nothing if either button is missing. On success, the cloud save is read, and it
         // reruns the screen check after loading.
-        if(SingInButton && AchievementsButton)
+        if(SignInButton && AchievementsButton)
         {
             if (authenticated)
             {
-                SingInButton.SetActive(false);
+                SignInButton.SetActive(false);
                 AchievementsButton.SetActive(true);
                 OpenSave(false);
             }
             else
             {
-                SingInButton.SetActive(true);
+                SignInButton.SetActive(true);
                 AchievementsButton.SetActive(false);
                 MainMenuManager.Instance.DoLevelSelectionScreenCheck();
             }
@@ -96,12 +96,12 @@ public class PlayGames : MonoBehaviour
     {
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {
-            SingInButton.SetActive(false);
+            SignInButton.SetActive(false);
             AchievementsButton.SetActive(true);
         }
         else
         {
-            SingInButton.SetActive(true);
+            SignInButton.SetActive(true);
             AchievementsButton.SetActive(false);
         }
     }
