@@ -1250,7 +1250,7 @@ public class LevelManager : MonoBehaviour
         BattleDust.SetActive(true);
         if (FailureAgents.Count > 1)
         {
-            BattleDust.transform.position = (FailureAgents[0] + FailureAgents[1]) / 2 + Vector3.up * 1;
+            BattleDust.transform.position = (FailureAgents[0] + FailureAgents[1]) / 2 + Vector3.up;
         }
         SlowDownAllAgents();
         CurCoroutine = StartCoroutine(Failure());
@@ -1510,9 +1510,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void SaveLevelProgress()
     {
-        float total = PlayerPrefs.GetInt("Reached");
-
-        if (total <= TotalNumberOfLvls)
+        if (PlayerPrefs.GetInt("Reached") <= TotalNumberOfLvls)
         {
             if (LevelIndex >= (PlayerPrefs.GetInt("Reached")))
             {

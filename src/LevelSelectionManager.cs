@@ -118,7 +118,7 @@ public class LevelSelectionManager : MonoBehaviour
                 //use this variable to set how many stars are autocompleted on specific level
                 StarsObtained += LevelStars;
                 //Check if the level has been beaten with perfect solution
-                Levels[x].IsPerfect = PlayerPrefs.GetInt("Perfect" + Levels[x].LevelIndex) == 1 ? true : false;
+                Levels[x].IsPerfect = PlayerPrefs.GetInt("Perfect" + Levels[x].LevelIndex) == 1;
                 //If the player has beaten the level
                 if(ReachedIndex >= Levels[x].LevelIndex)
                 {

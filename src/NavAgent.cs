@@ -154,7 +154,7 @@ public class NavAgent : MonoBehaviour
 		MyTransform.Translate (direction.normalized * Speed * Time.deltaTime); 
 
 		//checks the distance from the player to the cage its heading for
-		if (EnteredCage && CurCage && CurCage) 
+		if (EnteredCage && CurCage) 
 		{
 			if (Vector3.Distance(MyTransform.position, CurCage.transform.position) <= MinDistance)
 			{

@@ -215,9 +215,9 @@ public class PlayGames : MonoBehaviour
             }
 
             LevelManager.Instance.HasPerfectSet = LevelManager.Instance.CheckAllSets();
-            LevelManager.Instance.HasCheckedPerfectSet = PlayerPrefs.GetInt("HasCheckedPerfectSet") == 1 ? true : false;
-            LevelManager.Instance.HasCompletedGame = PlayerPrefs.GetInt("Completed") == 1 ? true : false;
-            LevelManager.Instance.HasCheckedCompleted = PlayerPrefs.GetInt("HasCheckedCompleted") == 1 ? true : false;
+            LevelManager.Instance.HasCheckedPerfectSet = PlayerPrefs.GetInt("HasCheckedPerfectSet") == 1;
+            LevelManager.Instance.HasCompletedGame = PlayerPrefs.GetInt("Completed") == 1;
+            LevelManager.Instance.HasCheckedCompleted = PlayerPrefs.GetInt("HasCheckedCompleted") == 1;
             // Clearing CheckedScreen lets the screen check rebuild with the loaded flags.
             MainMenuManager.Instance.CheckedScreen = false;
             MainMenuManager.Instance.DoLevelSelectionScreenCheck();

@@ -28,10 +28,9 @@ public class Rater : MonoBehaviour
 
     private string GetRateUrl()
     {
-        string url;
         string appPackageName = "com.PriteNor.MatchMakerTheVideoGame";
 		string StoreInfo = "http://play.google.com/store/apps/details?id=";
-        return url = StoreInfo + appPackageName;
+        return StoreInfo + appPackageName;
     }
 
     /// <summary>
@@ -54,19 +53,16 @@ public class Rater : MonoBehaviour
 
     public bool CanShowRateIt()
     {
-        bool loadTime = false;
+        bool canShow = false;
 
-        int a = 0;
         // GetInt returns 0 for a missing key, so a fresh install counts as ready to rate.
-        a = PlayerPrefs.GetInt("FirstTimeRater");
-
-        if (a == 0)
+        if (PlayerPrefs.GetInt("FirstTimeRater") == 0)
         {
-            loadTime = true;
+            canShow = true;
             Debug.Log("Ready to Rate");
         }
         
-        return loadTime;
+        return canShow;
     }
 
     [ContextMenu("Reset")]
