@@ -7,7 +7,7 @@ using Xunit;
 public class LanguageTests
 {
     [Fact]
-    public void J2_SpanishButtonLoadsTheSpanishFileAndAMissingKeyShowsNotFound()
+    public void SpanishButtonLoadsTheSpanishFileAndAMissingKeyShowsNotFound()
     {
         Play.Boot();
         Engine.Click("Spanish");
@@ -25,7 +25,7 @@ public class LanguageTests
     }
 
     [Fact]
-    public void J2_ChineseReachesEveryTextKindWithItsFontAndIsKeptForTheNextStart()
+    public void ChineseReachesEveryTextKindWithItsFontAndIsKeptForTheNextStart()
     {
         Play.Boot(("Reached", 1));
         Engine.Click("Rules Button");
@@ -51,7 +51,7 @@ public class LanguageTests
     }
 
     [Fact]
-    public void J2_FirstStartShowsTheSystemLanguage()
+    public void FirstStartShowsTheSystemLanguage()
     {
         Play.Boot("es-ES");
 

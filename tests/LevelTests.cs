@@ -18,7 +18,7 @@ public class LevelTests
     static Material[] Materials(NavAgent agent) => agent.myRenderers.Select(r => r.material).ToArray();
 
     [Fact]
-    public void J3_LevelButtonFadesLoadsAndResetsTheLevelAndASecondClickIsIgnored()
+    public void LevelButtonFadesLoadsAndResetsTheLevelAndASecondClickIsIgnored()
     {
         Play.Boot(("Reached", 5));
         int mark = Play.Mark;
@@ -41,7 +41,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J4_TapsSwapAndCountThenDifferentColoursBounceAndSameColoursMatch()
+    public void TapsSwapAndCountThenDifferentColoursBounceAndSameColoursMatch()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(3);
@@ -66,7 +66,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J4_TapsBeforeStartSwapWithoutCountingTutorialAnimalsIgnoreTapsAndTheCageTakesTheWhiteTiger()
+    public void TapsBeforeStartSwapWithoutCountingTutorialAnimalsIgnoreTapsAndTheCageTakesTheWhiteTiger()
     {
         Play.Boot(("Reached", 7));
         Play.OpenLevel(7);
@@ -88,7 +88,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J5_PerfectWinSavesStarsAndPerfectShowsHeartsThenNextLevelLoadsTheNext()
+    public void PerfectWinSavesStarsAndPerfectShowsHeartsThenNextLevelLoadsTheNext()
     {
         Play.Boot(("Reached", 1));
         Play.OpenLevel(2);
@@ -107,7 +107,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J5_PerfectWinWithEveryLevelPerfectUnlocksDivineMatcherAndNextAfterTheLastLoadsTheMenu()
+    public void PerfectWinWithEveryLevelPerfectUnlocksDivineMatcherAndNextAfterTheLastLoadsTheMenu()
     {
         var prefs = Enumerable.Range(1, 40).SelectMany(n => new[] { ("Perfect" + n, 1), ("Level" + n, 3) })
             .Concat(new[] { ("Reached", 40), ("Completed", 1), ("HasCheckedCompleted", 1), ("HasCheckedPerfectSet", 1), ("FirstTimeRater", 1) });
@@ -125,7 +125,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J6_MismatchesLoseWithDustAndGameOverThenRestartReloadsFresh()
+    public void MismatchesLoseWithDustAndGameOverThenRestartReloadsFresh()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(4);
@@ -180,7 +180,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J7_HoldingSpeedUpSpeedsAnimalsAndMusicUntilReleased()
+    public void HoldingSpeedUpSpeedsAnimalsAndMusicUntilReleased()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(2);
@@ -200,7 +200,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J8_HoldingAPreviewButtonShowsThatPathAndFadesTheRestUnlessTheButtonsAreNotInteractable()
+    public void HoldingAPreviewButtonShowsThatPathAndFadesTheRestUnlessTheButtonsAreNotInteractable()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(5);
@@ -233,7 +233,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J9_OptionsPausesRulesOpenAndCloseResumeAndFocusLossPauseAndMainMenuShowsProgress()
+    public void OptionsPausesRulesOpenAndCloseResumeAndFocusLossPauseAndMainMenuShowsProgress()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(3);
@@ -280,7 +280,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J17_TypingLeiBlinksHeartedAnimalsSpeedsUpStartsAndWins()
+    public void TypingLeiBlinksHeartedAnimalsSpeedsUpStartsAndWins()
     {
         Play.Boot(("Reached", 5));
         Play.OpenLevel(3);
@@ -310,7 +310,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J20_ScenePiecesBadgeNavPointsSwatchTreeWatcherIconsParticlesAndStarSound()
+    public void ScenePiecesBadgeNavPointsSwatchTreeWatcherIconsParticlesAndStarSound()
     {
         Play.Boot(("Reached", 5));
         Assert.False(Named("Play Games Badge").activeSelf);

@@ -17,7 +17,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_StartPlaysMenuMusicLoadsLanguageSignsInAndBuildsTheLevelSelection()
+    public void StartPlaysMenuMusicLoadsLanguageSignsInAndBuildsTheLevelSelection()
     {
         Play.Boot(("Reached", 7), ("Level1", 3));
 
@@ -46,7 +46,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J10_MuteButtonsSetTheMixerAndSpritesAndTheOtherSceneShowsTheState()
+    public void MuteButtonsSetTheMixerAndSpritesAndTheOtherSceneShowsTheState()
     {
         Play.Boot(("Reached", 7));
         var music = Backgroundmusic.Instance;
@@ -94,7 +94,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J11_CreditsPlayTheirSongScrollPauseAtTheCapRestartAndResetOnClose()
+    public void CreditsPlayTheirSongScrollPauseAtTheCapRestartAndResetOnClose()
     {
         Play.Boot();
         Engine.Click("Credits Button");
@@ -135,7 +135,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J15_SignInButtonsAchievementsAndCloudSaveFollowPlayGames() => WithCloudFile(() =>
+    public void SignInButtonsAchievementsAndCloudSaveFollowPlayGames() => WithCloudFile(() =>
     {
         Play.With("PLAY_GAMES_SIGNED_OUT", "1", () =>
         {
@@ -168,7 +168,7 @@ public class MenuTests
     });
 
     [Fact]
-    public void J18_ExitButtonsInTheMenuAndALevelQuit()
+    public void ExitButtonsInTheMenuAndALevelQuit()
     {
         Play.Boot();
         Engine.Click("Exit Button");
@@ -184,7 +184,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J19_EditorMenuItemsDoWhatTheyName()
+    public void EditorMenuItemsDoWhatTheyName()
     {
         Play.Boot(("Reached", 2), ("FirstTimeRater", 1), ("HasCheckedPerfectSet", 1), ("Level1", 1), ("Perfect1", 1), ("Level2", 2));
         Engine.Menu("MusicManager", "Test String");

@@ -65,7 +65,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J12_LevelOneTutorialRunsItsStepsInOrderAndFreesTheLevelButtons()
+    public void LevelOneTutorialRunsItsStepsInOrderAndFreesTheLevelButtons()
     {
         var seen = PlayFirstSection();
         int mark = Play.Mark;
@@ -97,7 +97,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J12_BounceFailureAsksToTapThePandaIgnoringTheOtherThenMatches()
+    public void BounceFailureAsksToTapThePandaIgnoringTheOtherThenMatches()
     {
         PlayFirstSection();
         Engine.Press("Speed Up");
@@ -129,7 +129,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J12_LaterLevelOneClickAsksWhetherToReplayTheTutorial()
+    public void LaterLevelOneClickAsksWhetherToReplayTheTutorial()
     {
         foreach (var (answer, replays) in new[] { ("Yes", true), ("No", false) })
         {
@@ -148,7 +148,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J13_PerfectSetCongratulatesThenRevealsTheSetInTheMenu()
+    public void PerfectSetCongratulatesThenRevealsTheSetInTheMenu()
     {
         Play.Boot(Enumerable.Range(1, 7).SelectMany(i => new[] { ("Perfect" + i, 1), ("Level" + i, 3) })
             .Concat(new[] { ("Reached", 7), ("TutorialHasBeenCompleted", 1) }).ToArray());
@@ -182,7 +182,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J14_WinningTheLastLevelShowsTheCompletedGameInTheMenu()
+    public void WinningTheLastLevelShowsTheCompletedGameInTheMenu()
     {
         Play.Boot(("Reached", 39), ("TutorialHasBeenCompleted", 1), ("FirstTimeRater", 1));
         Engine.Click("Play Button");
@@ -210,7 +210,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J16_RatePromptOnceFromLevelEightThenTheEndButtons()
+    public void RatePromptOnceFromLevelEightThenTheEndButtons()
     {
         // Level 8 is won with no tap (hearts), level 9 with one tap (stars): each way asks for the rating.
         foreach (var (level, choice) in new[] { (8, "Rate"), (9, "No Thanks") })
