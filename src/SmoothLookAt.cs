@@ -10,7 +10,7 @@ public class SmoothLookAt : MonoBehaviour
 
     private void LateUpdate()
     {
-        Vector3 targetDirection = Target.position - transform.position; //Height kept, so it turns on the X-Axis as well, as LookAt did
+        Vector3 targetDirection = Target.position - transform.position; //Height kept, so it turns on the X-Axis as well
 
         transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(targetDirection), Time.deltaTime * Speed);
     }
